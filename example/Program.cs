@@ -87,7 +87,7 @@ namespace Example
                     Console.WriteLine("    " + stream.GetType().Name + ": " + Fields(stream));
             }
 
-            Console.WriteLine("GetPATList: " + string.Join(", ", parser.GetPATList().Select(p => "program " + p.Key + " -> PMT PID " + p.Value)));
+            Console.WriteLine("GetPATList: " + string.Join(", ", parser.GetPATList().Select(p => "PMT PID " + p.Key + " -> program " + p.Value)));
             Console.WriteLine("GetNITPid: " + parser.GetNITPid());
             Console.WriteLine("Selected PIDs: video " + parser.SelectedVideoPID + ", audio " + parser.selectedAudioPID + ", subtitles " + parser.setSelectedSubtitlePID);
             List<List<KeyValuePair<int, string>>> pmtList = parser.GetPMTList();

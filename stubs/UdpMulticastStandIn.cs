@@ -85,8 +85,8 @@ namespace UdpSourceTSParser.Stubs
 
         public void GetPATPid(int prog, out ushort pmt, out ushort stream_id)
         {
-            pmt = Pat[prog].ProgramNumber;
-            stream_id = Pat[prog].Pid;
+            pmt = Pat[prog].Pid;
+            stream_id = Pat[prog].ProgramNumber;
         }
 
         public void GetNITPid(out ushort pid)

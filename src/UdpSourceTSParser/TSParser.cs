@@ -867,7 +867,7 @@ namespace UdpSourceTSParser
                     bool listed = false;
                     foreach (KeyValuePair<int, int> item in pat)
                     {
-                        if (item.Value == (int)pid)
+                        if (item.Key == (int)pid)
                         {
                             pb.type = "PMT";
                             listed = true;

@@ -59,11 +59,11 @@ namespace UdpSourceTSParser.Tests
         }
 
         [Fact]
-        public void GetPATList_SkipsTheNetworkEntry()
+        public void GetPATList_PairsEachPmtPidWithItsProgramNumber()
         {
             TSParser parser = new TSParser(Filter());
 
-            Assert.Equal(new[] { new KeyValuePair<int, int>(1, 0x100) }, parser.GetPATList());
+            Assert.Equal(new[] { new KeyValuePair<int, int>(0x10, 0), new KeyValuePair<int, int>(0x100, 1) }, parser.GetPATList());
         }
 
         [Fact]
