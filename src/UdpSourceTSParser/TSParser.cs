@@ -987,7 +987,7 @@ namespace UdpSourceTSParser
                         }
                         if (!listed)
                         {
-                            foreach (var pmtProg in m_fullPMTList)
+                            foreach (var pmtProg in GetPMTList())
                             {
                                 foreach (KeyValuePair<int, string> pmtPIDType in pmtProg)
                                 {

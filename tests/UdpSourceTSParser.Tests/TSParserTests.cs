@@ -218,11 +218,11 @@ namespace UdpSourceTSParser.Tests
         [Fact]
         public void UpdatePidBitrateList_AddsEachPidOnceAndUpdatesItsBitrate()
         {
-            UdpMulticastStandIn filter = Filter();
+            UdpMulticastStandIn filter = Filter(Stream(2, 0x101, ""));
             filter.PidBitrates.Add(new KeyValuePair<uint, uint>(0x101, 4000000));
             filter.PidBitrates.Add(new KeyValuePair<uint, uint>(0x1FFF, 1000));
             filter.PidBitrateStatus = 1;
-            TSParser parser = BitrateParser(filter);
+            TSParser parser = Parsed(filter);
 
             Assert.Equal(1u, parser.UpdatePidBitrateList());
             filter.PidBitrates[0] = new KeyValuePair<uint, uint>(0x101, 3000000);
