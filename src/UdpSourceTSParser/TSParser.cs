@@ -968,7 +968,7 @@ namespace UdpSourceTSParser
                                 {
                                     pb.type = "Subtitles";
 
-                                    if (item.Type == 1 || item.Type == 2)
+                                    if (item.Type == 1 || item.Type == 2 || item.Type == 5)
                                     {
                                         pb.type += " - teletext";
                                     }

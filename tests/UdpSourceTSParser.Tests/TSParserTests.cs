@@ -198,7 +198,7 @@ namespace UdpSourceTSParser.Tests
             Assert.Empty(program.TTX);
         }
 
-        // Program 1 of Filter with one stream of each kind; a video stream whose data is not OK on 0x108.
+        // Program 1 of Filter with one stream of each kind; a video stream whose data is not OK on 0x108, a hearing-impaired teletext subtitle page on 0x109.
         static TSParser BitrateParser(UdpMulticastStandIn filter)
         {
             UdpMulticastStandIn.StreamEntry ttx = Stream(6, 0x103, "");
@@ -207,9 +207,11 @@ namespace UdpSourceTSParser.Tests
             dvbSub.Subtitles.Add(new parser_SubtitleDesc { Language = "eng", Type = 0x10 });
             UdpMulticastStandIn.StreamEntry ttxSub = Stream(6, 0x106, "");
             ttxSub.Teletext.Add(new parser_TeletextDesc { Language = "fra", Type = 2 });
+            UdpMulticastStandIn.StreamEntry hearingSub = Stream(6, 0x109, "");
+            hearingSub.Teletext.Add(new parser_TeletextDesc { Language = "fra", Type = 5 });
             UdpMulticastStandIn.StreamEntry badVideo = Stream(2, 0x108, "");
             badVideo.Info.dataOK = false;
-            filter.Pat[1].Streams.AddRange(new[] { Stream(27, 0x101, ""), Stream(3, 0x102, "eng"), ttx, dvbSub, Stream(4, 0x105, ""), ttxSub, Stream(5, 0x107, ""), badVideo });
+            filter.Pat[1].Streams.AddRange(new[] { Stream(27, 0x101, ""), Stream(3, 0x102, "eng"), ttx, dvbSub, Stream(4, 0x105, ""), ttxSub, Stream(5, 0x107, ""), badVideo, hearingSub });
             TSParser parser = Parsed(filter);
             parser.GetPMTList();
             return parser;
@@ -247,6 +249,7 @@ namespace UdpSourceTSParser.Tests
         [InlineData(0x103, "Teletext (deu)", true, false)]
         [InlineData(0x104, "Subtitles (eng) - DVB", true, false)]
         [InlineData(0x106, "Subtitles - teletext", true, false)]
+        [InlineData(0x109, "Subtitles - teletext", true, false)]
         [InlineData(0x107, "ISO/IEC 13818-1 private_sections", true, false)]
         [InlineData(0x1FFF, "NULL", true, false)]
         [InlineData(0x11, "SDT,BAT,ST", true, false)]
