@@ -61,7 +61,7 @@ namespace UdpSourceTSParser
             
         }
         const int PRIVATE_PES = 0x6;
-        IUdpMulticast pFIlterInterface;
+        IUdpMulticast pFilterInterface;
         List<TSInfo> m_progs;
         List<List<KeyValuePair<int, string>>> m_fullPMTList;
 
@@ -646,7 +646,7 @@ namespace UdpSourceTSParser
 
         public TSParser(IUdpMulticast fi)
         {
-            pFIlterInterface = fi;
+            pFilterInterface = fi;
             m_progs = new List<TSInfo>();
             m_packetinf = new PacketInfo();
             m_BitrateByPid = new List<PIDBitrate>();
@@ -664,7 +664,7 @@ namespace UdpSourceTSParser
         public void GetInfo()
         {
             int ProgCount;
-            pFIlterInterface.GetProgCount(out ProgCount);
+            pFilterInterface.GetProgCount(out ProgCount);
             TSInfo obj;
             int PidCount;
 
@@ -672,7 +672,7 @@ namespace UdpSourceTSParser
             {
                 obj = new TSInfo();
                 PidCount = 0;
-                    pFIlterInterface.GetPidCount(ProgIndex, out PidCount);
+                    pFilterInterface.GetPidCount(ProgIndex, out PidCount);
                     for (int StreamsIndex = 0; StreamsIndex < PidCount; StreamsIndex++)
                     {
                         arrangeData(ProgIndex, StreamsIndex, ref obj);
@@ -680,7 +680,7 @@ namespace UdpSourceTSParser
                     m_progs.Add(obj);
             }
             parser_TsStructure pptsBufferStruct = new parser_TsStructure();
-            pFIlterInterface.GetTransportStreamInfo(ref pptsBufferStruct);
+            pFilterInterface.GetTransportStreamInfo(ref pptsBufferStruct);
             m_packetinf.Packetization = pptsBufferStruct.type;
             m_packetinf.TSPacketLength = pptsBufferStruct.packet_len;
             DataCollected = true;
@@ -689,11 +689,11 @@ namespace UdpSourceTSParser
         {
             int ProgCount = 0;
             List<KeyValuePair<int, int>> PatList = new List<KeyValuePair<int, int>>();
-            pFIlterInterface.GetProgCount(out ProgCount);
+            pFilterInterface.GetProgCount(out ProgCount);
             for (int ProgIndex = 0; ProgIndex < ProgCount; ProgIndex++)
             {
                 ushort pmt, stream_id;
-                pFIlterInterface.GetPATPid(ProgIndex, out pmt, out stream_id);
+                pFilterInterface.GetPATPid(ProgIndex, out pmt, out stream_id);
                 if (pmt != 0)
                     PatList.Add(new KeyValuePair<int, int>(pmt, stream_id));
 
@@ -703,7 +703,7 @@ namespace UdpSourceTSParser
         public ushort GetNITPid()
         {
             ushort nit_Pid = 0;
-            pFIlterInterface.GetNITPid(out nit_Pid);
+            pFilterInterface.GetNITPid(out nit_Pid);
             return nit_Pid;
         }
         public ushort SelectedVideoPID
@@ -711,7 +711,7 @@ namespace UdpSourceTSParser
             get
             {
                 ushort selectedVideoPID;
-                pFIlterInterface.GetVideoPid(out selectedVideoPID);
+                pFilterInterface.GetVideoPid(out selectedVideoPID);
                 return selectedVideoPID;
             }
         }
@@ -721,7 +721,7 @@ namespace UdpSourceTSParser
             get
             {
                 ushort selectedAudioPID;
-                pFIlterInterface.GetAudioPid(out selectedAudioPID);
+                pFilterInterface.GetAudioPid(out selectedAudioPID);
                 return selectedAudioPID;
 
             }
@@ -732,7 +732,7 @@ namespace UdpSourceTSParser
             get
             {
                 ushort selectedSubPID;
-                pFIlterInterface.GetSubtitlesPid(out selectedSubPID);
+                pFilterInterface.GetSubtitlesPid(out selectedSubPID);
                 return selectedSubPID;
             }
         }
@@ -742,17 +742,17 @@ namespace UdpSourceTSParser
                 return m_fullPMTList;
             List<List<KeyValuePair<int, string>>> pmtFullList = new List<List<KeyValuePair<int, string>>>();
             int ProgCount = 0;
-            pFIlterInterface.GetProgCount(out ProgCount);
+            pFilterInterface.GetProgCount(out ProgCount);
             for (int ProgIndex = 0; ProgIndex < ProgCount; ProgIndex++)
             {
                 List<KeyValuePair<int, string>> pmtProgList = new List<KeyValuePair<int, string>>();
                 int PidCount = 0;
-                pFIlterInterface.GetPidCount(ProgIndex, out PidCount);
+                pFilterInterface.GetPidCount(ProgIndex, out PidCount);
                for (int StreamsIndex = 0; StreamsIndex < PidCount; StreamsIndex++)
                 {
                     ushort pid;
                     int type;
-                    pFIlterInterface.GetPMTType(ProgIndex, StreamsIndex, out pid, out type);
+                    pFilterInterface.GetPMTType(ProgIndex, StreamsIndex, out pid, out type);
                     pmtProgList.Add(new KeyValuePair<int, string>(pid,streamTypeToString(type)));
                 }
                pmtFullList.Add(pmtProgList);
@@ -765,12 +765,12 @@ namespace UdpSourceTSParser
         {
             int PidCount = 0;
             List<KeyValuePair<int, string>> pmtList = new List<KeyValuePair<int, string>>();
-            pFIlterInterface.GetPidCount(ProgIndex, out PidCount);
+            pFilterInterface.GetPidCount(ProgIndex, out PidCount);
             for (int StreamsIndex = 0; StreamsIndex < PidCount; StreamsIndex++)
             {
                 ushort pid;
                 int type;
-                pFIlterInterface.GetPMTType(ProgIndex, StreamsIndex, out pid, out type);
+                pFilterInterface.GetPMTType(ProgIndex, StreamsIndex, out pid, out type);
                 pmtList.Add(new KeyValuePair<int, string>(pid, streamTypeToString(type)));
             }
             return pmtList;
@@ -779,13 +779,13 @@ namespace UdpSourceTSParser
         {
             List<ServiceDescriptorTriplet> serviceList = new List<ServiceDescriptorTriplet>();
             int ServicesCount = 0;
-            pFIlterInterface.ServicesCount(out ServicesCount);
+            pFilterInterface.ServicesCount(out ServicesCount);
             for (int ServiceIndex = 0; ServiceIndex < ServicesCount; ServiceIndex++)
             {
                 ushort prog;
                 StringBuilder serviceProvider = new StringBuilder(MAX_SERVICE_NAME_LEN);
                 StringBuilder serviceName = new StringBuilder(MAX_SERVICE_NAME_LEN);
-                pFIlterInterface.GetServiceDescriptor (ServiceIndex, serviceProvider, serviceName, out prog);
+                pFilterInterface.GetServiceDescriptor (ServiceIndex, serviceProvider, serviceName, out prog);
                 byte[] prov = System.Text.Encoding.Unicode.GetBytes(serviceProvider.ToString());
                 string prov_str = System.Text.Encoding.ASCII.GetString(prov);
                 string provider = prov_str.TrimEnd('\0');
@@ -805,12 +805,12 @@ namespace UdpSourceTSParser
         {
             List<ConditionalAccessDescriptor> caList = new List<ConditionalAccessDescriptor>();
             int count = 0;
-            pFIlterInterface.GetCAIdAndPidCount(out count);
+            pFilterInterface.GetCAIdAndPidCount(out count);
             ushort system_id = 0;
             ushort pid = 0;
             for (int i = 0; i < count; i++)
             {
-                pFIlterInterface.GetCAIdAndPid (i, out system_id, out pid);
+                pFilterInterface.GetCAIdAndPid (i, out system_id, out pid);
                 ConditionalAccessDescriptor caDescriptor = new ConditionalAccessDescriptor();
                 caDescriptor.system_id = system_id;
                 caDescriptor.PID = pid;
@@ -822,7 +822,7 @@ namespace UdpSourceTSParser
         public uint GetCurrentBitrate()
         {
             uint br = 0;
-            pFIlterInterface.GetCutrrentTSBitRate(out br);
+            pFilterInterface.GetCutrrentTSBitRate(out br);
             return br;
         }
         public List<TSInfo> ProgrameList
@@ -844,16 +844,16 @@ namespace UdpSourceTSParser
         {
             uint status = 0;
             uint count = 0;
-            if (pFIlterInterface == null)
+            if (pFilterInterface == null)
                 return status;
             
-            pFIlterInterface.GetBitRateByPidTableCount(out count);
+            pFilterInterface.GetBitRateByPidTableCount(out count);
 
             for (int st = 0; st < count; st++)
             {
                 uint pid = 0;
                 uint bitrate = 0;
-                pFIlterInterface.GetBitrateByPid((uint)(st), out pid, out bitrate, out status);
+                pFilterInterface.GetBitrateByPid((uint)(st), out pid, out bitrate, out status);
                 PIDBitrate po = m_BitrateByPid.Find(o => o.PID == pid);
                 if (po != null)
                 {
@@ -1035,24 +1035,24 @@ namespace UdpSourceTSParser
         public void CollectNitData ()
         {
             int NitDescriptorGroupCount = 0;
-            pFIlterInterface.NitTSDescriptorListCount(out NitDescriptorGroupCount);
+            pFilterInterface.NitTSDescriptorListCount(out NitDescriptorGroupCount);
             for (int n = -1; n < NitDescriptorGroupCount; n++)
             {
                 NitTSDescriptors nitTS = new NitTSDescriptors();
                 NitNetworkDescriptors nitNet = new NitNetworkDescriptors();
                 if (n >= 0)
                 {
-                    pFIlterInterface.NitGetTsDescriptorListIds(n, out nitTS.transport_stream_id, out nitTS.original_network_id);
+                    pFilterInterface.NitGetTsDescriptorListIds(n, out nitTS.transport_stream_id, out nitTS.original_network_id);
                 }
                 else
                 {
                     ushort oid = 0;
-                    pFIlterInterface.NitGetTsDescriptorListIds(n, out m_NitNetwork.network_id, out oid);
+                    pFilterInterface.NitGetTsDescriptorListIds(n, out m_NitNetwork.network_id, out oid);
                 }
                 network_name_desc network_name;
                 network_name = new network_name_desc();
                 bool valid = false;
-                pFIlterInterface.NitGetNetworkNameDescriptor(n, out network_name, out valid);
+                pFilterInterface.NitGetNetworkNameDescriptor(n, out network_name, out valid);
                 if (valid)
                 {
                     NetworkNameDescriptor net = new NetworkNameDescriptor();
@@ -1063,11 +1063,11 @@ namespace UdpSourceTSParser
                         nitTS.NetworkName = net;
                 }
                 int ServiceListCount = 0;
-                pFIlterInterface.NitGetServiceListDescriptorCount (n, out ServiceListCount);
+                pFilterInterface.NitGetServiceListDescriptorCount (n, out ServiceListCount);
                 for (int i = 0; i < ServiceListCount; i++)
                 {
                     service_list_desc serv_list = new service_list_desc();
-                    pFIlterInterface.NitGetServiceListDescriptor(n, i, out serv_list);
+                    pFilterInterface.NitGetServiceListDescriptor(n, i, out serv_list);
                     ServiceListDescriptor serv = new ServiceListDescriptor();
                     serv.service_id = serv_list.service_id;
                     serv.service_type = NITHelper.ServiceTypeToString(serv_list.service_type);
@@ -1079,7 +1079,7 @@ namespace UdpSourceTSParser
                 terrestial_delivery_system_desc terr;
                 terr = new terrestial_delivery_system_desc();
                 bool terrvalid = false;
-                pFIlterInterface.NitGetTerrestialDeliverySistemDescriptor(n, out terr, out terrvalid);
+                pFilterInterface.NitGetTerrestialDeliverySistemDescriptor(n, out terr, out terrvalid);
                 if (terrvalid)
                 {
                     TerrestialDeliverySystemDescriptor tD = new TerrestialDeliverySystemDescriptor();
@@ -1103,7 +1103,7 @@ namespace UdpSourceTSParser
                 cable_delivery_system_desc cable;
                 cable = new cable_delivery_system_desc();
                 bool cablevalid = false;
-                pFIlterInterface.NitGetCableDeliverySistemDescriptor(n, out cable, out cablevalid);
+                pFilterInterface.NitGetCableDeliverySistemDescriptor(n, out cable, out cablevalid);
                 if (cablevalid)
                 {
                     CableDeliverySystemDescriptor cD = new CableDeliverySystemDescriptor();
@@ -1120,7 +1120,7 @@ namespace UdpSourceTSParser
                 satellite_delivery_system_desc sat;
                 sat = new satellite_delivery_system_desc();
                 bool satvalid = false;
-                pFIlterInterface.NitGetSatelliteDeliverySistemDescriptor(n, out sat, out satvalid);
+                pFilterInterface.NitGetSatelliteDeliverySistemDescriptor(n, out sat, out satvalid);
                 if (satvalid)
                 {
                     SatelliteDeliverySystemDescriptor sD = new SatelliteDeliverySystemDescriptor();
@@ -1142,7 +1142,7 @@ namespace UdpSourceTSParser
                 {
                     ushort tsId = 0;
                     ushort onId;
-                    pFIlterInterface.NitGetTsDescriptorListIds(n, out tsId, out onId);
+                    pFilterInterface.NitGetTsDescriptorListIds(n, out tsId, out onId);
                     m_NitTsList.Add(nitTS);
                 }
             }
@@ -1152,7 +1152,7 @@ namespace UdpSourceTSParser
         private void arrangeData(int progIndex, int streamIndex, ref TSInfo ti)
         {
             parser_StreamInfo PSI = new parser_StreamInfo();
-            pFIlterInterface.GetParsedData(progIndex, streamIndex, ref  PSI);
+            pFilterInterface.GetParsedData(progIndex, streamIndex, ref  PSI);
             TSVIdeoInfo vinfo;
             parser_VideoInfo pvInfo;
             TSAudioInfo ainfo;
@@ -1166,7 +1166,7 @@ namespace UdpSourceTSParser
                 case 27:
                     vinfo = new TSVIdeoInfo();
                     pvInfo = new parser_VideoInfo();
-                    pFIlterInterface.GetVideoInfo(progIndex, streamIndex, ref pvInfo);
+                    pFilterInterface.GetVideoInfo(progIndex, streamIndex, ref pvInfo);
                     vinfo.Type = PSI.StreamType;
                     vinfo.Language = PSI.Language;
                     vinfo.PID = PSI.PID;
@@ -1193,7 +1193,7 @@ namespace UdpSourceTSParser
                 case 129://none DVB
                     ainfo = new TSAudioInfo();
                     pAinfo = new parser_AudioInfo();
-                    pFIlterInterface.GetAudioInfo(progIndex, streamIndex, ref pAinfo);
+                    pFilterInterface.GetAudioInfo(progIndex, streamIndex, ref pAinfo);
                     ainfo.Type = PSI.StreamType;
                     ainfo.Language = PSI.Language;
                     ainfo.PID = PSI.PID;
@@ -1208,7 +1208,7 @@ namespace UdpSourceTSParser
                     if (PSI.SubtitlingDescCount > 0)
                     {
                         pSinfo = new parser_SubtitleDesc();
-                        pFIlterInterface.GetSubDesc(progIndex, streamIndex, 0, ref pSinfo);
+                        pFilterInterface.GetSubDesc(progIndex, streamIndex, 0, ref pSinfo);
                         ainfo.BoundSubLang = pSinfo.Language;
                     }
                     ti.Audio.Add(ainfo);
@@ -1221,7 +1221,7 @@ namespace UdpSourceTSParser
                         for (int SubtitleIndex = 0; SubtitleIndex < SubtitleCount; SubtitleIndex++)
                         {
                             parser_SubtitleDesc SubDesc = new parser_SubtitleDesc();
-                            pFIlterInterface.GetSubDesc(progIndex, streamIndex, SubtitleIndex, ref SubDesc);
+                            pFilterInterface.GetSubDesc(progIndex, streamIndex, SubtitleIndex, ref SubDesc);
                             if ( ( SubDesc.Type >= 16 && SubDesc.Type <= 20 ) ||
                                  ( SubDesc.Type >= 32 && SubDesc.Type <= 35 )  ||
                                  SubDesc.Type == 1 )
@@ -1241,7 +1241,7 @@ namespace UdpSourceTSParser
                         for (int TtxIndex = 0; TtxIndex < TtxCount; TtxIndex++)
                         {
                             parser_TeletextDesc TtxDesc = new parser_TeletextDesc();
-                            pFIlterInterface.GetTtxDesc(progIndex, streamIndex, TtxIndex, ref TtxDesc);
+                            pFilterInterface.GetTtxDesc(progIndex, streamIndex, TtxIndex, ref TtxDesc);
 
                             if (TtxDesc.Type == 1)
                             {
