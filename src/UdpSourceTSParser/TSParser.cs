@@ -853,7 +853,7 @@ namespace UdpSourceTSParser
             {
                 uint pid = 0;
                 uint bitrate = 0;
-                pFilterInterface.GetBitrateByPid((uint)(st), out pid, out bitrate, out status);
+                pFilterInterface.GetBitrateByPid((uint)st, out pid, out bitrate, out status);
                 PIDBitrate po = m_BitrateByPid.Find(o => o.PID == pid);
                 if (po != null)
                 {
@@ -867,7 +867,7 @@ namespace UdpSourceTSParser
                     bool listed = false;
                     foreach (KeyValuePair<int, int> item in pat)
                     {
-                        if (item.Key == (int)pid)
+                        if (item.Key == pid)
                         {
                             pb.type = "PMT";
                             listed = true;
@@ -1039,7 +1039,6 @@ namespace UdpSourceTSParser
             for (int n = -1; n < NitDescriptorGroupCount; n++)
             {
                 NitTSDescriptors nitTS = new NitTSDescriptors();
-                NitNetworkDescriptors nitNet = new NitNetworkDescriptors();
                 if (n >= 0)
                 {
                     pFilterInterface.NitGetTsDescriptorListIds(n, out nitTS.transport_stream_id, out nitTS.original_network_id);
@@ -1381,7 +1380,7 @@ namespace UdpSourceTSParser
             static public float OrbitalPositionBCDToFloat (ushort orb)
             {
                 byte[] bArr = UintToNibbles( orb );
-                return (bArr[4] * 100 + bArr[5] * 10 + bArr[6]) + (float)bArr[7] / 10.0f;
+                return (bArr[4] * 100 + bArr[5] * 10 + bArr[6]) + bArr[7] / 10.0f;
             }
             static public float SymbolRate(uint sr)
             {
