@@ -665,24 +665,24 @@ namespace UdpSourceTSParser
         {
             int ProgCount;
             pFilterInterface.GetProgCount(out ProgCount);
-            TSInfo obj;
+            TSInfo progInfo;
             int PidCount;
 
             for (int ProgIndex = 0; ProgIndex < ProgCount; ProgIndex++)
             {
-                obj = new TSInfo();
+                progInfo = new TSInfo();
                 PidCount = 0;
                     pFilterInterface.GetPidCount(ProgIndex, out PidCount);
                     for (int StreamsIndex = 0; StreamsIndex < PidCount; StreamsIndex++)
                     {
-                        arrangeData(ProgIndex, StreamsIndex, ref obj);
+                        arrangeData(ProgIndex, StreamsIndex, ref progInfo);
                     }
-                    m_progs.Add(obj);
+                    m_progs.Add(progInfo);
             }
-            parser_TsStructure pptsBufferStruct = new parser_TsStructure();
-            pFilterInterface.GetTransportStreamInfo(ref pptsBufferStruct);
-            m_packetinf.Packetization = pptsBufferStruct.type;
-            m_packetinf.TSPacketLength = pptsBufferStruct.packet_len;
+            parser_TsStructure tsStructure = new parser_TsStructure();
+            pFilterInterface.GetTransportStreamInfo(ref tsStructure);
+            m_packetinf.Packetization = tsStructure.type;
+            m_packetinf.TSPacketLength = tsStructure.packet_len;
             DataCollected = true;
         }
         public List<KeyValuePair<int, int>> GetPATList()
