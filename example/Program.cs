@@ -7,7 +7,7 @@ using UdpSourceTSParser.Stubs;
 namespace Example
 {
     // Plays the application's part: loads the filter's stand-in with a small multiplex,
-    // hands it to TSParser and prints what every job returns.
+    // hands it to TSParser and prints what every call returns.
     public static class Program
     {
         static string Fields(object o)
