@@ -212,9 +212,7 @@ namespace UdpSourceTSParser.Tests
             UdpMulticastStandIn.StreamEntry badVideo = Stream(2, 0x108, "");
             badVideo.Info.dataOK = false;
             filter.Pat[1].Streams.AddRange(new[] { Stream(27, 0x101, ""), Stream(3, 0x102, "eng"), ttx, dvbSub, Stream(4, 0x105, ""), ttxSub, Stream(5, 0x107, ""), badVideo, hearingSub });
-            TSParser parser = Parsed(filter);
-            parser.GetPMTList();
-            return parser;
+            return Parsed(filter);
         }
 
         [Fact]
